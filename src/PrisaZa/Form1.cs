@@ -1099,7 +1099,7 @@ namespace PrisaZa
                         while (socketHolder.Contains(connectId))
                             Interlocked.Increment(ref connectId);
 
-                        Thread thd = new Thread(new ThreadStart(ReadSocket));
+                        Thread thd = new Thread(new ParameterizedThreadStart(ReadSocket));
 
                         lock (this)
                         {
@@ -1107,7 +1107,7 @@ namespace PrisaZa
                             threadHolder.Add(connectId, thd);
                         }
 
-                        thd.Start();
+                        thd.Start(connectId);
                     }
                 }
             }
@@ -1118,9 +1118,9 @@ namespace PrisaZa
 
         private ASCIIEncoding ASCII = new ASCIIEncoding();
 
-        public void ReadSocket()
+        public void ReadSocket(object id)
         {
-            long realId = connectId;
+            long realId = (long)id;
             Socket s = (Socket)socketHolder[realId];
 
             while (!ferma)
