@@ -24,6 +24,7 @@ namespace PrisaZa
         private bool autorisposta = false;
         private bool tx = false;
         private bool dataatt = false;
+        private bool caricamento = false;
         private const string userRoot = "HKEY_CURRENT_USER";
         private const string subkey = "Software\\TORVOLIA\\PrisaZa";
 
@@ -817,6 +818,7 @@ namespace PrisaZa
 
         public void CaricaParametri()
         {
+            caricamento = true;
             try
             {
                 cmbCAT.SelectedIndex = (int)Registry.GetValue(keyName, "CAT", -1);
@@ -852,9 +854,12 @@ namespace PrisaZa
             {
 
             }
+            caricamento = false;
         }
         public void SalvaParametri()
         {
+            if (caricamento)
+                return;
             Registry.SetValue(keyName, "CAT", cmbCAT.SelectedIndex);
             Registry.SetValue(keyName, "IP", txtIP.Text);
             Registry.SetValue(keyName, "Port", txtPort.Text);

@@ -21,6 +21,7 @@ namespace PrisaZa.Tests
         static readonly string Radice = TrovaRadice(AppDomain.CurrentDomain.BaseDirectory);
         readonly string home = Path.Combine(Path.GetTempPath(), "prisaza-" + Guid.NewGuid().ToString("N"));
         readonly StringBuilder errori = new StringBuilder();
+        readonly DateTime salvato;
         public Process Processo;
 
         string Valori => Path.Combine(home, ".mono/registry/CurrentUser/software/torvolia/prisaza/values.xml");
@@ -34,6 +35,7 @@ namespace PrisaZa.Tests
                 valori.Add(new XElement("value", new XAttribute("name", parametri[i]),
                     new XAttribute("type", parametri[i + 1] is int ? "int" : "string"), parametri[i + 1].ToString()));
             valori.Save(Valori);
+            salvato = File.GetLastWriteTimeUtc(Valori);
         }
 
         public Avvio Avvia(string argomenti = "", string proxy = null)
@@ -69,6 +71,12 @@ namespace PrisaZa.Tests
             }
             catch (IOException) { return null; }
             catch (System.Xml.XmlException) { return null; }
+        }
+
+        /// <summary>Waits until the program has written its registry over the settings saved before it started.</summary>
+        public void AttendiScrittura()
+        {
+            Attendi(() => File.GetLastWriteTimeUtc(Valori) != salvato && Registro("CAT") != null, "registry written");
         }
 
         public void AttendiRegistro(string nome, string valore)
