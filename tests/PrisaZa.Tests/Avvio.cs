@@ -18,7 +18,7 @@ namespace PrisaZa.Tests
     /// </summary>
     sealed class Avvio : IDisposable
     {
-        static readonly string Radice = TrovaRadice(AppDomain.CurrentDomain.BaseDirectory);
+        public static readonly string Radice = TrovaRadice(AppDomain.CurrentDomain.BaseDirectory);
         readonly string home = Path.Combine(Path.GetTempPath(), "prisaza-" + Guid.NewGuid().ToString("N"));
         readonly StringBuilder errori = new StringBuilder();
         readonly DateTime salvato;
