@@ -324,6 +324,7 @@ namespace PrisaZa
             int idxEnd;
             string[] s = (new String[] { "<command:" });
             string[] stringheMultiple = msgori.Split(s, StringSplitOptions.RemoveEmptyEntries);
+            lock (ListaPar)
             foreach (string msg in stringheMultiple)
             {
                 string mso = "<command:" + msg;
@@ -398,7 +399,7 @@ namespace PrisaZa
 
                             m = ConvertiModo(ListaPar[0].Valore.ToUpper());
 
-                            if (m == modoatt)
+                            if (m == modoatt && dataatt == false)
                                 break;
 
                             modoatt = m;
@@ -416,9 +417,19 @@ namespace PrisaZa
                                     break;
                                 case 7100:
                                     PridaniaExtension71kNative.ExtSetMode(m);
+                                    if (dataatt == true)
+                                    {
+                                        PridaniaExtension71kNative.ExtSetDataMode(false);
+                                        dataatt = false;
+                                    }
                                     break;
                                 case 7300:
                                     PridaniaExtension73kNative.ExtSetMode(m);
+                                    if (dataatt == true)
+                                    {
+                                        PridaniaExtension73kNative.ExtSetDataMode(false);
+                                        dataatt = false;
+                                    }
                                     break;
                             }
                             break;
@@ -671,7 +682,7 @@ namespace PrisaZa
                         break;
                     case "xcvrmode":
                         f = ConvertiModo(ListaPar[t].Valore.ToUpper());
-                        if (f == modoatt)
+                        if (f == modoatt && dataatt == false)
                             break;
                         switch (Cat)
                         {
@@ -692,7 +703,7 @@ namespace PrisaZa
                                 if (v == "DATA-U")
                                 {
                                     f = ConvertiModo("USB");
-                                    if (f == modoatt)
+                                    if (f == modoatt && dataatt == true)
                                         break;
                                     modoatt = f;
                                     PridaniaExtension71kNative.ExtSetMode(f);
@@ -705,7 +716,7 @@ namespace PrisaZa
                                 else if (v == "DATA-L")
                                 {
                                     f = ConvertiModo("LSB");
-                                    if (f == modoatt)
+                                    if (f == modoatt && dataatt == true)
                                         break;
                                     modoatt = f;
                                     PridaniaExtension71kNative.ExtSetMode(f);
@@ -719,6 +730,11 @@ namespace PrisaZa
                                 {
                                     modoatt = f;
                                     PridaniaExtension71kNative.ExtSetMode(f);
+                                    if (dataatt == true)
+                                    {
+                                        PridaniaExtension71kNative.ExtSetDataMode(false);
+                                        dataatt = false;
+                                    }
                                 }
                                 break;
 
@@ -727,7 +743,7 @@ namespace PrisaZa
                                 if (v == "DATA-U")
                                 {
                                     f = ConvertiModo("USB");
-                                    if (f == modoatt)
+                                    if (f == modoatt && dataatt == true)
                                         break;
                                     modoatt = f;
                                     PridaniaExtension73kNative.ExtSetMode(f);
@@ -740,7 +756,7 @@ namespace PrisaZa
                                 else if (v == "DATA-L")
                                 {
                                     f = ConvertiModo("LSB");
-                                    if (f == modoatt)
+                                    if (f == modoatt && dataatt == true)
                                         break;
                                     modoatt = f;
                                     PridaniaExtension73kNative.ExtSetMode(f);
@@ -755,6 +771,11 @@ namespace PrisaZa
                                 {
                                     modoatt = f;
                                     PridaniaExtension73kNative.ExtSetMode(f);
+                                    if (dataatt == true)
+                                    {
+                                        PridaniaExtension73kNative.ExtSetDataMode(false);
+                                        dataatt = false;
+                                    }
                                 }
                                 break;
                         }
@@ -821,6 +842,7 @@ namespace PrisaZa
             caricamento = true;
             try
             {
+                Registry.CurrentUser.CreateSubKey(subkey).Close();
                 cmbCAT.SelectedIndex = (int)Registry.GetValue(keyName, "CAT", -1);
                 txtIP.Text = Registry.GetValue(keyName, "IP", "0.0.0.0").ToString();
                 txtPort.Text = Registry.GetValue(keyName, "Port", "52002").ToString();
@@ -931,7 +953,7 @@ namespace PrisaZa
 
                 string aversion = GetVersion();
 
-                string nv = Regex.Replace(nversion, @"[^0-9]", "0");
+                string nv = Regex.Replace(nversion.Trim(), @"[^0-9]", "0");
                 int iv1 = 0;
                 int.TryParse(nv, out iv1);
 
@@ -1164,6 +1186,7 @@ namespace PrisaZa
                 Thread.Sleep(1);
             }
 
+            s.Close();
             CloseTheThread(realId);
         }
 
@@ -1185,6 +1208,7 @@ namespace PrisaZa
 
         private void SendDataToAllClient(string str)
         {
+            lock (this)
             foreach (Socket skt in socketHolder.Values)
             {
                 if (skt.Connected == true)

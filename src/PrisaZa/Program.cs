@@ -26,9 +26,9 @@ namespace PrisaZa
                 if (args.Length > 0)
                 {
                     int catPort = -1;
-                    // TryParse sets catPort to 0 when the argument is not a number, so a
-                    // non-numeric argument still passes the check below and stores 0.
-                    int.TryParse(args[0].ToString(), out catPort);
+                    // An argument that is not a number leaves catPort at -1, so nothing is stored.
+                    if (!int.TryParse(args[0].ToString(), out catPort))
+                        catPort = -1;
 
                     // Maps model numbers to selection indexes, for example 7300 becomes 4; any
                     // other value stays unchanged.

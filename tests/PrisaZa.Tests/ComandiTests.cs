@@ -33,6 +33,8 @@ namespace PrisaZa.Tests
                 p.AttendiRiga("ExtSetDataMode 1");
                 Avvio.Invia(s, "<command:11>CmdSendMode<parameters:0>");
                 Avvio.Ricevi(s, "<CmdMode:3>USB");
+                Avvio.Invia(s, "<command:14>CmdSetFreqMode<parameters:32><xcvrfreq:5>14074<xcvrmode:3>USB");
+                p.AttendiRiga("ExtSetDataMode 0");
             }
         }
 
