@@ -160,10 +160,10 @@ namespace PrisaZa
         {
             if (m.Msg == WM_USER)
             {
-                int zzz = m.WParam.ToInt32();
+                int wParam = m.WParam.ToInt32();
                 string s, res;
                 double f;
-                switch (zzz)
+                switch (wParam)
                 {
                     case WM_GETFREQUENCY:
                         if (autorisposta)
@@ -280,26 +280,26 @@ namespace PrisaZa
 
         private int TornaParametro(string msg)
         {
-            int strart = msg.IndexOf("<");
+            int start = msg.IndexOf("<");
 
-            if (strart < 0)
+            if (start < 0)
                 return 0;
 
             int end1 = msg.IndexOf(":");
             if (end1 < 1)
                 return 0;
 
-           string par = msg.Substring(strart + 1, end1 - 1);
+           string par = msg.Substring(start + 1, end1 - 1);
 
             string val = "";
 
-            strart = end1 + 1;
+            start = end1 + 1;
             end1 = msg.IndexOf(">");
-            if (end1 <= strart)
+            if (end1 <= start)
                 return 0;
 
             int end2 = 0;
-            int.TryParse(msg.Substring(strart, end1 - strart), out end2);
+            int.TryParse(msg.Substring(start, end1 - start), out end2);
             if (end2 != 0)
             {
                 val = msg.Substring(end1 + 1, end2);

@@ -6,9 +6,9 @@ namespace PrisaZa
     static class Program
     {
         /// <summary>
-        /// Sets the single instance Mutex to 'm'.
+        /// Holds the single instance Mutex.
         /// </summary>
-        static System.Threading.Mutex m;
+        static System.Threading.Mutex mutex;
 
         [STAThread]
         static void Main(string[] args)
@@ -16,7 +16,7 @@ namespace PrisaZa
             bool mutexIsNew;
             // The mutex is named after the product, so a second copy gets mutexIsNew false and
             // exits without opening a window.
-            m = new System.Threading.Mutex(true, Application.ProductName.ToString(), out mutexIsNew);
+            mutex = new System.Threading.Mutex(true, Application.ProductName.ToString(), out mutexIsNew);
             if (mutexIsNew)
             {
                 Application.EnableVisualStyles();
@@ -25,35 +25,35 @@ namespace PrisaZa
                 Form1 f = new Form1();
                 if (args.Length > 0)
                 {
-                    int catPort = -1;
-                    // An argument that is not a number leaves catPort at -1, so nothing is stored.
-                    if (!int.TryParse(args[0].ToString(), out catPort))
-                        catPort = -1;
+                    int catIndex = -1;
+                    // An argument that is not a number leaves catIndex at -1, so nothing is stored.
+                    if (!int.TryParse(args[0].ToString(), out catIndex))
+                        catIndex = -1;
 
                     // Maps model numbers to selection indexes, for example 7300 becomes 4; any
                     // other value stays unchanged.
-                    switch (catPort)
+                    switch (catIndex)
                     {
                         case 706:
-                            catPort = 1;
+                            catIndex = 1;
                             break;
                         case 7000:
-                            catPort = 2;
+                            catIndex = 2;
                             break;
                         case 7100:
-                            catPort = 3;
+                            catIndex = 3;
                             break;
                         case 7300:
-                            catPort = 4;
+                            catIndex = 4;
                             break;
                         default:
                             break;
                     }
-                    if (catPort > -1)
+                    if (catIndex > -1)
                     {
                         // Both values are written before CaricaParametri so that the reload picks
                         // them up.
-                        Microsoft.Win32.Registry.SetValue(f.GetKeyName(), "CAT", catPort);
+                        Microsoft.Win32.Registry.SetValue(f.GetKeyName(), "CAT", catIndex);
                         Microsoft.Win32.Registry.SetValue(f.GetKeyName(), "AutoStart", true);
                         f.CaricaParametri();
                     }
