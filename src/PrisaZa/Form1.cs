@@ -185,8 +185,7 @@ namespace PrisaZa
                                 break;
 
                             res = "<CmdMode:";
-                            string ss = mode[mo - 1];
-                            s = ss;
+                            s = mode[mo - 1];
                             res += s.Length.ToString() + ">" + s;
 
 
@@ -616,8 +615,7 @@ namespace PrisaZa
                             modoatt = m;
 
                             res = "<CmdMode:";
-                            string ss = mode[m - 1];
-                            s2 = ss;
+                            s2 = mode[m - 1];
                             res += s2.Length.ToString() + ">" + s2;
 
                             Invia(res);
@@ -992,7 +990,7 @@ namespace PrisaZa
 
         public string GetVersion()
         {
-            return FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).FileVersion.ToString();
+            return FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).FileVersion;
         }
 
 
@@ -1159,8 +1157,7 @@ namespace PrisaZa
                     {
                         if (s.Receive(buffer, SocketFlags.None) > 0)
                         {
-                            string response = null;
-                            response = System.Text.Encoding.ASCII.GetString(buffer);
+                            string response = System.Text.Encoding.ASCII.GetString(buffer);
 
                             if (response.Length > 0)
                             {
@@ -1213,7 +1210,7 @@ namespace PrisaZa
             {
                 if (skt.Connected == true)
                 {
-                    Byte[] byData = ASCII.GetBytes(str.ToCharArray());
+                    Byte[] byData = ASCII.GetBytes(str);
 
                     skt.Send(byData, byData.Length, SocketFlags.None);
                 }

@@ -16,7 +16,7 @@ namespace PrisaZa
             bool mutexIsNew;
             // The mutex is named after the product, so a second copy gets mutexIsNew false and
             // exits without opening a window.
-            mutex = new System.Threading.Mutex(true, Application.ProductName.ToString(), out mutexIsNew);
+            mutex = new System.Threading.Mutex(true, Application.ProductName, out mutexIsNew);
             if (mutexIsNew)
             {
                 Application.EnableVisualStyles();
@@ -27,7 +27,7 @@ namespace PrisaZa
                 {
                     int catIndex = -1;
                     // An argument that is not a number leaves catIndex at -1, so nothing is stored.
-                    if (!int.TryParse(args[0].ToString(), out catIndex))
+                    if (!int.TryParse(args[0], out catIndex))
                         catIndex = -1;
 
                     // Maps model numbers to selection indexes, for example 7300 becomes 4; any
