@@ -87,7 +87,7 @@ namespace PrisaZa.Tests
         /// <summary>Clicks the window at a point of its client area, as a user does.</summary>
         public void Clicca(int x, int y)
         {
-            Process.Start("xdotool", "search --sync --name \"PrisaZa - Ver\" mousemove --window %1 " + x + " " + y + " click 1").WaitForExit();
+            Process.Start("xdotool", "search --sync --onlyvisible --name \"PrisaZa - Ver\" mousemove --window %1 " + x + " " + y + " click 1").WaitForExit();
         }
 
         public static Socket Connetti(int porta)
